@@ -42,8 +42,8 @@ public static class Commands
                 break;
             case "look":
                 Console.WriteLine("scene " + Application.loadedLevel);
-                foreach (var go in Engine.objects.Where(o => o.activeInHierarchy))
-                    Console.WriteLine(new string(' ', 2 * Depth(go.transform)) + go.name + Shows(go));
+                foreach (var root in Engine.objects.Where(o => o.transform.parent == null))
+                    Look(root.transform, "  ");
                 break;
             case null:
                 break;
@@ -53,7 +53,14 @@ public static class Commands
         }
     }
 
-    static int Depth(Transform t) => t.parent == null ? 1 : 1 + Depth(t.parent);
+    static void Look(Transform t, string indent)
+    {
+        if (!t.gameObject.activeSelf)
+            return;
+        Console.WriteLine(indent + t.name + Shows(t.gameObject));
+        foreach (Transform child in t)
+            Look(child, indent + "  ");
+    }
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
@@ -72,7 +79,7 @@ public static class Commands
         go.GetComponent<UISprite>() is UISprite sprite ? FormattableString.Invariant($" fill {sprite.fillAmount:0.00}") : "",
         go.GetComponent<UISlider>() is UISlider slider ? FormattableString.Invariant($" value {slider.value:0.00}") : "",
         go.GetComponent<Image>() is Image image ? " sprite " + image.sprite?.name : "",
-        go.GetComponent<Animator>() is Animator animator ? " trigger " + animator.lastTrigger : "",
+        go.GetComponent<Animator>()?.lastTrigger is string trigger ? " trigger " + trigger : "",
         go.GetComponent<Animator>() != null || go.GetComponent<NavMeshAgent>() != null || go.GetComponent<hoMove>() != null
             ? " at " + go.transform.position + " facing " + go.transform.forward : "");
 }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using GlobalInfo;
 using UnityEngine;
 using Xunit;
 
@@ -22,12 +23,28 @@ static class Game
         Engine.Load(level);
     }
 
+    /// <summary>Mission index through the loading scene, as mission select starts it; by default
+    /// with the briefing skipped.</summary>
+    public static void Mission(int index, bool skip = true)
+    {
+        MainGameInfo.currentMission = index;
+        MainGameInfo.waterTrigger = false;
+        Start(3);
+        Run("wait 0.02");
+        if (skip)
+            Run("click OnSkip");
+    }
+
     public static void Run(params string[] commands)
     {
         foreach (var command in commands)
             Commands.Run(command);
     }
 
-    public static GameObject Find(string name) => Engine.objects.First(o => o.name == name);
+    /// <summary>The object of that name, an active one first.</summary>
+    public static GameObject Find(string name) => Engine.objects.OrderBy(o => !o.activeInHierarchy).First(o => o.name == name);
     public static bool Shown(string name) => Find(name).activeInHierarchy;
+    public static string Text(string name) => Find(name).GetComponent<UILabel>().text;
+    public static Transform Player => Find("Player").transform;
+    public static string Trigger(string name) => Find(name).GetComponent<Animator>().lastTrigger;
 }

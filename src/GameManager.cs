@@ -571,12 +571,15 @@ public class GameManager : MonoBehaviour
         StartCoroutine(ActionDelay(0.5f));
     }
     /// <summary>
-    /// Time freezes 0.5 s after the pause panel opens.
+    /// Time freezes 0.5 s after the pause panel opens, unless the game was resumed meanwhile.
     /// </summary>
     IEnumerator ActionDelay(float val)
     {
         yield return new WaitForSeconds(val);
-        Time.timeScale = 0;
+        if (MainGameInfo.pauseFlag)
+        {
+            Time.timeScale = 0;
+        }
     }
     /// <summary>
     /// Time scale comes back first. At 0, the wait in ReverseActionDelay would never finish and the

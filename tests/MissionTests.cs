@@ -214,7 +214,7 @@ public class MissionTests
         Assert.True(!MainGameInfo.pauseFlag && Game.Shown("HUD") && Time.timeScale == 1);
         Game.Run("wait 0.5");
         Assert.False(Game.Shown("PausePanel"));
-        Game.Run("click OnPauseButtonPressed", "wait 1", "click OnResumeButtonPressed", "wait 0.5");
+        Game.Run("click OnPauseButtonPressed", "click OnResumeButtonPressed", "wait 1");
         Assert.True(!MainGameInfo.pauseFlag && !Game.Shown("PausePanel") && Time.timeScale == 1);
 
         MainGameInfo.thirsty = 0;

@@ -80,6 +80,7 @@ public static class Commands
         go.GetComponent<UISlider>() is UISlider slider ? FormattableString.Invariant($" value {slider.value:0.00}") : "",
         go.GetComponent<Image>() is Image image ? " sprite " + image.sprite?.name : "",
         go.GetComponent<Animator>()?.lastTrigger is string trigger ? " trigger " + trigger : "",
+        go.GetComponent<TweenScale>() is TweenScale { enabled: true } ? " scale " + go.transform.localScale : "",
         go.GetComponent<Animator>() != null || go.GetComponent<NavMeshAgent>() != null || go.GetComponent<hoMove>() != null
             ? " at " + go.transform.position + " facing " + go.transform.forward : "");
 }

@@ -85,6 +85,8 @@ public class GameManager : MonoBehaviour
                 level_Enemy_Count = 1;               
                 MainGameInfo.gameTime = 999;
                 MainGameInfo.currentBulletCount = 999;
+                // The tutorial waits for the sit input, on every start of mission 0.
+                MainGameInfo.currentState = 0;
                 levelMemebers[MainGameInfo.currentMission].SetActive(true);
                 break;
             case 1:

@@ -240,4 +240,19 @@ public class MissionTests
         Game.Run("click OnMainMenuButtonPressed", "wait 0.5");
         Assert.Equal((1, 3), (Application.loadedLevel, PlayerPrefs.GetInt("MaxLevels")));
     }
+
+    [Fact]
+    public void TutorialShowsStepThreeTenSecondsAfterSittingThenTheRabbitAndStepFourTenSecondsAfterSprinting()
+    {
+        MainGameInfo.currentState = 2;
+        Game.Mission(0);
+        Game.Run("click OnSitPressed", "wait 9.9");
+        Assert.False(Game.Shown("Step3"));
+        Game.Run("click OnSitReleased", "click OnSitPressed", "wait 0.1");
+        Assert.True(Game.Shown("Step3") && Game.Find("RunningSprite").GetComponent<TweenScale>().enabled);
+        Game.Run("click OnSitReleased", "stick 0 1", "click OnSprintPressed", "wait 9.9");
+        Assert.False(Game.Shown("Rabbit") || Game.Shown("Step4"));
+        Game.Run("wait 0.1");
+        Assert.True(Game.Shown("Rabbit") && Game.Shown("Step4"));
+    }
 }

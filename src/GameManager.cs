@@ -54,6 +54,7 @@ public class GameManager : MonoBehaviour
 
     public GameObject[] levelNums;
     private float levelFailCheckTimer;
+    private float levelTime;
     private bool missionSuccess;
     private int level_Enemy_Count;
 
@@ -146,6 +147,7 @@ public class GameManager : MonoBehaviour
                 levelMemebers[MainGameInfo.currentMission].SetActive(true);
                 break;
         }
+        levelTime = MainGameInfo.gameTime;
 
 
         // MainGameInfo is static and keeps its values across scene loads, so pause state from the
@@ -204,8 +206,8 @@ public class GameManager : MonoBehaviour
             return;
         }
 
-        // While paused, nothing drains, the timer stops and no win or loss is checked.
-        if (MainGameInfo.pauseFlag)
+        // While paused or briefing, nothing drains, the timer stops and no win or loss is checked.
+        if (MainGameInfo.pauseFlag || missionBriefingPanels[MainGameInfo.currentMission].activeSelf)
         {
             return;
         }
@@ -283,7 +285,7 @@ public class GameManager : MonoBehaviour
         // Health and thirst run from 0 to 100. The UI values take 0 to 1.
         healthSlider.value = MainGameInfo.health / 100;
 
-        fillAmount.fillAmount -= Time.deltaTime / MainGameInfo.gameTime;
+        fillAmount.fillAmount -= Time.deltaTime / levelTime;
 
         // Zero vertical input ends a sprint at once. StopCoroutine by name only stops DelayRunning
         // because OnSprintPressed starts it by name.

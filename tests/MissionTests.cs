@@ -16,6 +16,7 @@ public class MissionTests
         Assert.False(Game.Shown("Mission2") || Game.Shown("HUD") || Game.Shown("TouchStick"));
         Game.Run("wait 9.9");
         Assert.False(Game.Shown("HUD"));
+        Assert.Equal((270f, 100f, 100f), (MainGameInfo.gameTime, MainGameInfo.health, MainGameInfo.thirsty));
         Game.Run("wait 0.1");
         Assert.True(Game.Shown("HUD") && Game.Shown("TouchStick") && Game.Shown("LevelNum3") && Game.Shown("MiniMap"));
         Assert.False(Game.Shown("Briefing3") || Game.Shown("CameraPath3") || Game.Shown("BriefingCamera"));
@@ -38,12 +39,13 @@ public class MissionTests
         Assert.Equal(MainGameInfo.health / 100, Game.Find("Health").GetComponent<UISlider>().value);
         Assert.Equal(MainGameInfo.health / 100, Game.Find("Hunger").GetComponent<UISprite>().fillAmount);
         Assert.Equal(MainGameInfo.thirsty / 100, Game.Find("Thirst").GetComponent<UISprite>().fillAmount);
-        Assert.InRange(Game.Find("TimeBar").GetComponent<UISprite>().fillAmount, 0.9f, 0.999f);
 
         float health = MainGameInfo.health, thirst = MainGameInfo.thirsty;
         Game.Run("stick 0 1", "click OnSprintPressed", "wait 1");
         Assert.Equal(1.02f, health - MainGameInfo.health, 3);
         Assert.Equal(2.04f, thirst - MainGameInfo.thirsty, 3);
+        Game.Run("stick 0 0", "wait 90");
+        Assert.Equal(MainGameInfo.gameTime / 181, Game.Find("TimeBar").GetComponent<UISprite>().fillAmount, 2);
 
         Game.Mission(1);
         Game.Run("stick 0 -1", "wait 0.8", "stick 0 0", "wait 0.1", "click OnSitPressed");
@@ -230,7 +232,7 @@ public class MissionTests
         Assert.Equal((0, 1), (MainGameInfo.currentMission, PlayerPrefs.GetInt("MaxLevels")));
         Assert.Contains("scene 3: loading", Engine.log);
 
-        Game.Run("wait 0.02", "click OnShotButtonPressed", "wait 1.7", "click OnNextButtonPressed", "wait 0.52");
+        Game.Run("wait 0.02", "click OnSkip", "click OnShotButtonPressed", "wait 1.7", "click OnNextButtonPressed", "wait 0.52");
         Assert.Equal((1, 1, 4), (MainGameInfo.currentMission, PlayerPrefs.GetInt("MaxLevels"), Application.loadedLevel));
 
         PlayerPrefs.SetInt("MaxLevels", 3);

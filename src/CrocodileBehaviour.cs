@@ -60,7 +60,7 @@ public class CrocodileBehaviour : MonoBehaviour {
 					else
 					{
 						if(!deathFlag)
-						transform.Translate(transform.forward * 3.0f * Time.deltaTime);
+						transform.Translate(transform.forward * 3.0f * Time.deltaTime, Space.World);
 					}
 				}
 			break;

@@ -35,12 +35,13 @@ public class MilitaryVehicleBehaviour : MonoBehaviour
         // Pause zeroes the agent's speed rather than disabling it, so its current path stays set.
         if (MainGameInfo.pauseFlag)
         {
-            audioSource.enabled = false;
+            if (audioSource != null)
+                audioSource.enabled = false;
             navAgent.speed = 0;
         }
         else
         {
-            if (!audioSource.enabled)
+            if (audioSource != null && !audioSource.enabled)
             {
                 audioSource.enabled = true;
             }

@@ -15,7 +15,7 @@ public class AnimalTests
         var sleepy = Crocodile("Sleepy");
         Game.Run("click OnShotButtonPressed", "wait 1");
         Assert.Equal("IsFired", Game.Trigger("Crocodile Sleepy"));
-        Assert.True(sleepy.transform.position.z > 20);
+        Assert.Equal(17, sleepy.transform.position.z, 3);
         Game.Run("wait 3.1");
         Assert.True(Game.Shown("TakeHeadShotLabel"));
 
@@ -142,5 +142,14 @@ public class AnimalTests
         MainGameInfo.levelCompleteFlag = true;
         Game.Run("wait 5");
         Assert.Equal(new Vector3(40, 0, 60), Game.Find("MilitaryVehicle").transform.position);
+
+        Game.Mission(2);
+        var silent = new GameObject("SilentVehicle");
+        silent.AddComponent<NavMeshAgent>();
+        var behaviour = silent.AddComponent<MilitaryVehicleBehaviour>();
+        behaviour.waypoints = Game.Find("MilitaryVehicle").GetComponent<MilitaryVehicleBehaviour>().waypoints;
+        behaviour.wheels = new Transform[0];
+        Game.Run("wait 1", "key Escape", "wait 0.1", "key Escape", "wait 1");
+        Assert.True(silent.transform.position.z > 20);
     }
 }

@@ -429,8 +429,7 @@ public class GameManager : MonoBehaviour
         }
     }
     IEnumerator LevelClearAction()    {
-        string unityAdsID = "YOUR_UNITY_ADS_GAME_ID";
-        Advertisement.Initialize(unityAdsID);
+        Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
         if (Advertisement.isSupported && Advertisement.isReady())
         {
             Advertisement.Show();
@@ -523,8 +522,7 @@ public class GameManager : MonoBehaviour
         {
             OnZoomButtonPressed();
         }
-        string unityAdsID = "YOUR_UNITY_ADS_GAME_ID";
-        Advertisement.Initialize(unityAdsID);
+        Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
 
         if (Advertisement.isSupported && Advertisement.isReady())
         {
@@ -626,8 +624,7 @@ public class GameManager : MonoBehaviour
 
         // MaxLevels is only ever raised, and GetInt gives 0 when the key is missing. After a
         // clear, currentMission already names the next mission, so that is what gets stored.
-        int temp = PlayerPrefs.GetInt("MaxLevels");
-        if (MainGameInfo.currentMission > temp)
+        if (MainGameInfo.currentMission > PlayerPrefs.GetInt("MaxLevels"))
         {
             PlayerPrefs.SetInt("MaxLevels", MainGameInfo.currentMission);
         }
@@ -647,8 +644,7 @@ public class GameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
-        int temp = PlayerPrefs.GetInt("MaxLevels");
-        if (MainGameInfo.currentMission > temp)
+        if (MainGameInfo.currentMission > PlayerPrefs.GetInt("MaxLevels"))
         {
             PlayerPrefs.SetInt("MaxLevels", MainGameInfo.currentMission);
         }
@@ -667,8 +663,7 @@ public class GameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
-        int temp = PlayerPrefs.GetInt("MaxLevels");
-        if (MainGameInfo.currentMission > temp)
+        if (MainGameInfo.currentMission > PlayerPrefs.GetInt("MaxLevels"))
         {
             PlayerPrefs.SetInt("MaxLevels", MainGameInfo.currentMission);
         }

@@ -34,7 +34,6 @@ public class LevelSelectController : MonoBehaviour
     }
     void Start()
     {
-        string worldID = "60121";
         GSSdk.Instance.ShowSequence(1);
     }
     void Update()

@@ -809,12 +809,12 @@ public class GameManager : MonoBehaviour
             if (MainGameInfo.currentState == 1)
             {
                 MainGameInfo.currentState = -1;
-                StartCoroutine(DelayActionStpe3());
+                StartCoroutine(DelayActionStep3());
             }
         }
     }
 
-    IEnumerator DelayActionStpe3()
+    IEnumerator DelayActionStep3()
     {
         yield return new WaitForSeconds(10);
         MainGameInfo.currentState = 2;
